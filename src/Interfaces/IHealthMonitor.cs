@@ -1,0 +1,9 @@
+namespace Interfaces
+{
+	public interface IHealthMonitor
+	{
+		bool Verify();
+		void Monitor();
+		void Stop();
+	}
+}
