@@ -7,7 +7,7 @@
 # Usage: stubs/machine.sh COMMAND [ARGS...]
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
-dotnet build "$root" -nologo -v q -clp:NoSummary --disable-build-servers >&2
+dotnet build "$root" -nologo -v q --disable-build-servers >&2
 run=$(mktemp -d)
 
 # The names the first commit's code reads, taken from it; ProgramFiles(x86) is set, as on 64-bit Windows.
