@@ -92,7 +92,7 @@ namespace wchealthmon
 			using (RegistryKey key = Registry.LocalMachine.OpenSubKey(ApplicationMainDataKey, false))
 			{
 				if (key != null)
-					machineID = key.GetValue("MachineID").ToString();
+					machineID = key.GetValue("MachineID", string.Empty).ToString();
 			}
 
 			if (string.IsNullOrEmpty(machineID))
@@ -100,7 +100,7 @@ namespace wchealthmon
 				using (RegistryKey key = Registry.LocalMachine.OpenSubKey(ApplicationMainDataKey64, false))
 				{
 					if (key != null)
-						machineID = key.GetValue("MachineID").ToString();
+						machineID = key.GetValue("MachineID", string.Empty).ToString();
 				}
 			}
 
@@ -118,7 +118,7 @@ namespace wchealthmon
 				if(k != null)
 				{
 					var val = k.GetValue("Installed");
-					return (int)val != 0;
+					return int.TryParse(Convert.ToString(val), out var installed) && installed != 0;
 				}
 			}
 

@@ -86,7 +86,7 @@ namespace wchealthmon.Tests
 		}
 
 		[Fact]
-		public void Info_OptionFieldsNullWithoutOptionFiles()
+		public void Info_FieldsEmptyWithoutOptionFilesOrMachineId()
 		{
 			Directory.Delete(Options, true);
 
@@ -94,6 +94,9 @@ namespace wchealthmon.Tests
 
 			Assert.Equal(new string[4], new[] { info.InstallId, info.Platform, info.Partner, info.Campaign });
 			Assert.Equal("machine-1", info.MachineId);
+			using (var key = Registry.LocalMachine.CreateSubKey(Key))
+				key.DeleteValue("MachineID");
+			Assert.Equal("", new WcHealthMonitor().Info.MachineId);
 		}
 
 		[Fact]
@@ -102,6 +105,13 @@ namespace wchealthmon.Tests
 			Assert.True(new WcHealthMonitor().IsInstalled());
 			SetInstalled(0);
 			Assert.False(new WcHealthMonitor().IsInstalled());
+			using (var key = Registry.LocalMachine.CreateSubKey(Key))
+			{
+				key.SetValue("Installed", "1");
+				Assert.True(new WcHealthMonitor().IsInstalled());
+				key.DeleteValue("Installed");
+				Assert.False(new WcHealthMonitor().IsInstalled());
+			}
 		}
 
 		[Fact]
