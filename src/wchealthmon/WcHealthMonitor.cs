@@ -143,6 +143,7 @@ namespace wchealthmon
 			}
 			catch (Exception)
 			{
+				return false;
 			}
 			return true;
 		}
@@ -158,7 +159,7 @@ namespace wchealthmon
 					proc.WaitForExit();
 			}
 			catch (Exception) { }
-			return true;
+			return (proc != null) ? true : false;
 		}
 
 		#region Wc
