@@ -1,8 +1,8 @@
 """Stand-in for the SOAP update service (wc_update_service): answers GetComponentsInfo from catalog.json
 and serves the installer stand-in at each DownloadUrl. Reached as an HTTP proxy (http_proxy), so the
-request line carries the absolute URL. Usage: server.py INSTALLER PORT_FILE [SECONDS]; it binds a free port
-on 127.0.0.1, writes it to PORT_FILE and stops by itself after SECONDS (default 1800)."""
-import json, os, sys, threading
+request line carries the absolute URL. Usage: server.py INSTALLER PORT_FILE; it binds a free port
+on 127.0.0.1 and writes it to PORT_FILE."""
+import json, os, sys
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from xml.etree import ElementTree as ET
 
@@ -50,5 +50,4 @@ class Handler(BaseHTTPRequestHandler):
 server = ThreadingHTTPServer(("127.0.0.1", 0), Handler)
 with open(sys.argv[2], "w") as port_file:
     port_file.write(str(server.server_address[1]))
-threading.Timer(float(sys.argv[3]) if len(sys.argv) > 3 else 1800, server.shutdown).start()
 server.serve_forever()
