@@ -42,9 +42,8 @@ namespace wchealthmon
 
 		public bool Verify()
 		{
-			bool _running;
 			if (!IsWcInstalled()) return true;
-			if(!IsWcRunning() && (_running = StartWc()) == false)
+			if(!IsWcRunning() && !StartWc())
 				return false;
 
 			var comps = GetComponents();
