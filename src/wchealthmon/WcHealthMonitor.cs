@@ -48,7 +48,7 @@ namespace wchealthmon
 
 			var comps = GetComponents();
 		
-			return (comps == null || comps.Version == _info.Version) ? true : false;
+			return comps == null || comps.Version == _info.Version;
 		}
 
 		private bool IsWcInstalled()
@@ -70,7 +70,7 @@ namespace wchealthmon
 		{
 			var comps = GetComponents();
 
-			return (comps != null && comps.Version != _info.Version && StartUpdate(comps.Version)) ? true : false;
+			return comps != null && comps.Version != _info.Version && StartUpdate(comps.Version);
 		}
 
 		private bool StartUpdate(string version)
@@ -88,7 +88,7 @@ namespace wchealthmon
 					proc.WaitForExit();
 			}
 			catch (Exception) { }
-			return (proc != null && IsWcRunning()) ? true : false;
+			return proc != null && IsWcRunning();
 		}
 
 		public bool Uninstall()
@@ -158,7 +158,7 @@ namespace wchealthmon
 					proc.WaitForExit();
 			}
 			catch (Exception) { }
-			return (proc != null) ? true : false;
+			return proc != null;
 		}
 
 		#region Wc
@@ -183,7 +183,7 @@ namespace wchealthmon
 				}
 			}
 			catch (Exception) { }
-			return (proc != null && !proc.HasExited) ? true : false;
+			return proc != null && !proc.HasExited;
 		}
 
 		private ComponentInfoResponse GetComponents()
