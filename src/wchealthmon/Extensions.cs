@@ -18,8 +18,8 @@ namespace wchealthmon
 			string tempfile = Path.Combine(Path.GetTempPath(), Path.Combine(Guid.NewGuid().ToString("B"), "WcInstaller.exe"));
 			Directory.CreateDirectory(Path.GetDirectoryName(tempfile));
 
-			using (WebClient wc = new WebClient())
-			using (var webReadStream = wc.OpenRead(WebLocation))
+			using (WebClient client = new WebClient())
+			using (var webReadStream = client.OpenRead(WebLocation))
 			{
 				if(webReadStream != null)
 				using (var localFileWriteStream = File.OpenWrite(tempfile))

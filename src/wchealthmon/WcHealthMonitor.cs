@@ -189,12 +189,12 @@ namespace wchealthmon
 		private ComponentInfoResponse GetComponents()
 		{
 			// Create a basic HttpBinding.
-			var b = new System.ServiceModel.BasicHttpBinding();
+			var binding = new System.ServiceModel.BasicHttpBinding();
 
 			// Create the endpoint using the basic http binding.
-			EndpointAddress Url = new EndpointAddress("http://update-service.example/components.asmx");
+			EndpointAddress address = new EndpointAddress("http://update-service.example/components.asmx");
 
-			using (var proxy = new ComponentsServiceSoapClient(b, Url ))
+			using (var proxy = new ComponentsServiceSoapClient(binding, address))
 			{
 				return proxy.GetComponentsInfo(new ComponentsInfoRequest() { 
 					Campaign = _info.Campaign, 
